@@ -12,7 +12,7 @@ namespace Uninstall
         {
             // Location is the assembly's file path, so its Parent is the folder holding this
             // program; the branding library is resolved relative to it.
-            string loc = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string loc = Assembly.GetExecutingAssembly().Location;
             DirectoryInfo dirInfo = new DirectoryInfo(loc).Parent;
 
             // to set custom branding:
