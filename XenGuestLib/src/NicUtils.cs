@@ -30,12 +30,12 @@ namespace XenGuestLib
             if (string.IsNullOrEmpty(permMac) || string.IsNullOrEmpty(softMac))
                 return false;
 
-            var permMacFromReg = GetPermanentMacFromSoftMac(softMac);
+            var permMacFromTable = GetPermanentMacFromSoftMac(softMac);
             var permMacFromString = GetByteArrayFromMacString(permMac);
 
-            // When the soft MAC has no table entry, permMacFromReg is empty and matches only an
+            // When the soft MAC has no table entry, permMacFromTable is empty and matches only an
             // empty parse of permMac.
-            return MatchByteArray(permMacFromReg, permMacFromString);
+            return MatchByteArray(permMacFromTable, permMacFromString);
         }
 
         public static byte[] GetPermanentMacFromSoftMac(string mac)
